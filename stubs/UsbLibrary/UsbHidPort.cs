@@ -80,12 +80,18 @@ namespace UsbLibrary
 
         /// <summary>
         /// Connects about every half second while no device is connected, then reads its reports
-        /// until the connection drops.
+        /// until the connection drops. The first try waits too, so that the window handle is
+        /// complete before any device event.
         /// </summary>
         private void CheckPresence()
         {
-            while (!disposed)
+            while (true)
             {
+                Thread.Sleep(500);
+                if (disposed)
+                {
+                    return;
+                }
                 try
                 {
                     client = new TcpClient();
@@ -96,7 +102,6 @@ namespace UsbLibrary
                 {
                 }
                 client.Close();
-                Thread.Sleep(500);
             }
         }
 
