@@ -83,12 +83,11 @@ namespace UsbApp
 
             // Format: 1960 / DFFF
             int BytesToProcess;     
-            // The bounds go through the same HexEncoding and BitConverter steps as each record
-            // address in IsValidAddress, so both sides of that comparison share one byte order.
+            // The bounds are read high byte first, as each record address is in IsValidAddress.
             LowEndBytes = UsbLibrary.HexEncoding.GetBytes("1960", out BytesToProcess);
             HighEndBytes = UsbLibrary.HexEncoding.GetBytes("DFFF", out BytesToProcess);
-            LowEnd = BitConverter.ToUInt16(LowEndBytes, 0);
-            HighEnd = BitConverter.ToUInt16(HighEndBytes, 0);    
+            LowEnd = LowEndBytes[0] << 8 | LowEndBytes[1];
+            HighEnd = HighEndBytes[0] << 8 | HighEndBytes[1];
 
             // Runs after InitializeComponent, so these IDs replace the ones the designer assigns
             // to usb.
@@ -264,7 +263,7 @@ namespace UsbApp
             string Addr = line.Substring(0, 4);
             int BytesToProcess;
             byte[] AddrBytes = UsbLibrary.HexEncoding.GetBytes(Addr, out BytesToProcess);
-            int Address = BitConverter.ToUInt16(AddrBytes, 0);        
+            int Address = AddrBytes[0] << 8 | AddrBytes[1];
 
             if (LowEnd <= Address && Address <= HighEnd)
             {
