@@ -214,10 +214,11 @@ namespace UsbApp
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                ret.Clear();
             }
 
-            // After an exception, the lines parsed so far are still returned. An empty or
-            // unreadable file yields an empty dictionary, and the worker then sends nothing.
+            // After an exception no line is returned, so no part of the file is written. An empty
+            // or unreadable file yields an empty dictionary, and the worker then sends nothing.
             return ret;
         }
 
@@ -336,7 +337,7 @@ namespace UsbApp
                 System.IO.FileInfo file = new System.IO.FileInfo(HexFilePathBox.Text);
                 if (file.Exists)
                 {           
-                    this.WriteWorker.RunWorkerAsync();                    
+                    this.WriteWorker.RunWorkerAsync(HexFilePathBox.Text);                    
                 } else {
                     MessageBox.Show("File not found. Please go back to Step 1 and manually locate firmware file.");
                     // A missing file sends the wizard back to the first pane.
@@ -363,7 +364,7 @@ namespace UsbApp
             
             SetStatus("Processing...", true, 0);
 
-            Dictionary<String, byte[]> lines = ParseFile(HexFilePathBox.Text);
+            Dictionary<String, byte[]> lines = ParseFile((String)e.Argument);
 
             foreach(var line in lines)
             {               
@@ -394,16 +395,16 @@ namespace UsbApp
                     Singleton.CheckSum = GetCheckSum(data);
                     SendData(SubDataToSend);
                     Thread.Sleep(50); // Guarantee device can keep up (50ms)                    
-                    // usb_OnDataSend clears Singleton.FeedbackReceived and a write ack sets it in
-                    // usb_OnDataRecieved. This loop resends the same packet every 50 ms until the
-                    // flag is set, a cancel is pending or the line times out.
+                    // usb_OnDataSend clears Singleton.FeedbackReceived and a write ack with a
+                    // matching sum sets it in usb_OnDataRecieved. This loop resends the same packet
+                    // every 50 ms until the flag is set, a cancel is pending or the line times out.
                     while (!Singleton.FeedbackReceived && !WriteWorker.CancellationPending && !Timeout)
                     {
                         var timeUsed = DateTime.Now - DeviceResponseTime;
                         Timeout = timeUsed.Seconds > 5;
                         Singleton.CheckSum = GetCheckSum(data);
                         status += ".";
-                        SetStatus(status, true, (int)(100.0f * counter++/lines.Count));
+                        SetStatus(status, true, (int)(100.0f * counter/lines.Count));
                         SendData(SubDataToSend);
                         Thread.Sleep(50); // Guarantee device can keep up (50ms)                      
                     }
@@ -574,7 +575,7 @@ namespace UsbApp
 
         private void RunWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            WriteWorker.RunWorkerAsync();
+            WriteWorker.RunWorkerAsync(HexFilePathBox.Text);
         }
 
         private void HIDCommunication_Load(object sender, EventArgs e)
@@ -700,7 +701,7 @@ namespace UsbApp
 
             if (!CheckFileExists())
             {
-                ToolTip val = new System.Windows.Forms.ToolTip();
+                ToolTip val = new System.Windows.Forms.ToolTip(this.components);
                 val.UseAnimation = val.UseFading = true;
                 val.Show("Failed to locate file.", HexFilePathBox, 3000);
                 return;
@@ -829,11 +830,10 @@ namespace UsbApp
                     switch (ExtractCommand(args.data))
                     {
                         case HIDCommand.Write:
-                            // Set before the checksum comparison, so a mismatch still lets the
-                            // worker move to the next line. The message box is the only report of
-                            // it.
-                            Singleton.FeedbackReceived = true;
-                            if (!CheckSumCheck(args.data))
+                            // Set only when the device's sum matches, so after a mismatch the
+                            // worker sends the line again.
+                            Singleton.FeedbackReceived = CheckSumCheck(args.data);
+                            if (!Singleton.FeedbackReceived)
                             {
                                 MessageBox.Show("CheckSum Error");
                             }

@@ -53,6 +53,20 @@ namespace UsbApp.Tests
             return On(() => typeof(HIDCommunication).GetMethod(method, Members).Invoke(Form, args));
         }
 
+        /// <summary>
+        /// Calls a form method that shows a message box, closes the box and returns the result.
+        /// </summary>
+        public object CallPastMessageBox(string method, params object[] args)
+        {
+            IAsyncResult call = Form.BeginInvoke(new Func<object>(() => typeof(HIDCommunication).GetMethod(method, Members).Invoke(Form, args)));
+            if (!Until(() => On(() => Application.OpenForms.Count) > 1, 10))
+            {
+                throw new TimeoutException("No message box was shown.");
+            }
+            On(() => { Application.OpenForms[Application.OpenForms.Count - 1].Close(); return 0; });
+            return Form.EndInvoke(call);
+        }
+
         public static object Field(HIDCommunication form, string name)
         {
             return typeof(HIDCommunication).GetField(name, Members).GetValue(form);

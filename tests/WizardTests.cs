@@ -90,6 +90,9 @@ namespace UsbApp.Tests
                 lines = (Dictionary<string, byte[]>)wizard.Call("ParseFile", Wizard.WriteS19(own, Wizard.Record(0xDFF0, 32)));
                 Assert.Equal(new[] { "DE00", "DFF0" }, lines.Keys);
                 Assert.Equal(new byte[] { 0xDE, 0x00 }.Concat(own.Value), lines["DE00"]);
+
+                lines = (Dictionary<string, byte[]>)wizard.CallPastMessageBox("ParseFile", Wizard.WriteS19(Wizard.Record(0x2000, 32), Wizard.Record(0x2000, 32)));
+                Assert.Empty(lines);
             }
         }
 
@@ -116,6 +119,10 @@ namespace UsbApp.Tests
                 Singleton.CheckSum = 0x1FE0;
                 Assert.True((bool)wizard.Call("CheckSumCheck", new byte[] { 0x00, 0xD3, 0x7B, 0x01, 0x1F, 0xE0 }));
                 Assert.False((bool)wizard.Call("CheckSumCheck", new byte[] { 0x00, 0xD3, 0x7B, 0x01, 0xE0, 0x1F }));
+
+                Singleton.FeedbackReceived = false;
+                wizard.CallPastMessageBox("usb_OnDataRecieved", null, new UsbLibrary.DataRecievedEventArgs(new byte[] { 0x00, 0xD3, 0x7B, 0x01, 0xE0, 0x1F }));
+                Assert.False(Singleton.FeedbackReceived);
             }
         }
 
