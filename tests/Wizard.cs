@@ -50,7 +50,12 @@ namespace UsbApp.Tests
 
         public object Call(string method, params object[] args)
         {
-            return On(() => typeof(HIDCommunication).GetMethod(method, Members).Invoke(Form, args));
+            return On(Method(method, args));
+        }
+
+        private Func<object> Method(string method, object[] args)
+        {
+            return () => typeof(HIDCommunication).GetMethod(method, Members).Invoke(Form, args);
         }
 
         /// <summary>
@@ -58,7 +63,7 @@ namespace UsbApp.Tests
         /// </summary>
         public object CallPastMessageBox(string method, params object[] args)
         {
-            IAsyncResult call = Form.BeginInvoke(new Func<object>(() => typeof(HIDCommunication).GetMethod(method, Members).Invoke(Form, args)));
+            IAsyncResult call = Form.BeginInvoke(Method(method, args));
             if (!Until(() => On(() => Application.OpenForms.Count) > 1, 10))
             {
                 throw new TimeoutException("No message box was shown.");
