@@ -86,8 +86,8 @@ namespace UsbApp
             // WriteWorker
             // 
             this.WriteWorker.WorkerSupportsCancellation = true;
-            this.WriteWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.FeedbackWorker_DoWork);
-            this.WriteWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.FeedbackWorker_RunWorkerCompleted);
+            this.WriteWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.WriteWorker_DoWork);
+            this.WriteWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.WriteWorker_RunWorkerCompleted);
             // 
             // ResetWorker
             // 

@@ -355,7 +355,7 @@ namespace UsbApp
         /// <summary>
         /// Process S1 packets and sends one at a time with 50ms pause in between.
         /// </summary>
-        private void FeedbackWorker_DoWork(object sender, DoWorkEventArgs e)
+        private void WriteWorker_DoWork(object sender, DoWorkEventArgs e)
         {     
             uint counter                  = 0;
             DateTime DeviceResponseTime  = DateTime.Now;
@@ -551,7 +551,7 @@ namespace UsbApp
             return ret;
         } 
 
-        private void FeedbackWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void WriteWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if (!e.Cancelled)
             {
