@@ -41,8 +41,8 @@ namespace UsbApp
         public static bool DeviceFound                        = false;
 
         private static readonly Color PanelColor                     = SystemColors.Control;
-        private static readonly float SecondColor                    = 0.985f;
-        private static readonly float ThirdColor                     = 0.97f;
+        private static readonly float SecondShade                    = 0.985f;
+        private static readonly float ThirdShade                     = 0.97f;
 
         private delegate void AddToConsoleBoxDeleg(string text);
         private delegate void SetStatusDeleg(String text, bool pbActive, int Progress);
@@ -101,8 +101,8 @@ namespace UsbApp
             panel1.BackColor = PanelColor;
             // Channels are scaled and truncated: a channel of 240 becomes 236 here and 232 for
             // panel3.
-            panel2.BackColor = Color.FromArgb((int)(PanelColor.R * SecondColor), (int)(PanelColor.G * SecondColor), (int)(PanelColor.B * SecondColor));
-            panel3.BackColor = Color.FromArgb((int)(PanelColor.R * ThirdColor), (int)(PanelColor.G * ThirdColor), (int)(PanelColor.B * ThirdColor));
+            panel2.BackColor = Color.FromArgb((int)(PanelColor.R * SecondShade), (int)(PanelColor.G * SecondShade), (int)(PanelColor.B * SecondShade));
+            panel3.BackColor = Color.FromArgb((int)(PanelColor.R * ThirdShade), (int)(PanelColor.G * ThirdShade), (int)(PanelColor.B * ThirdShade));
 
             this.Next1.Image = this.PageTurner.Images["nextOff"];
             this.Previous2.Image = this.PageTurner.Images["prevOff"];
@@ -585,24 +585,24 @@ namespace UsbApp
 
         private void ShowPane(Panels panel)
         {
-            float firstOffset = 0.6f;
+            float first = 0.6f;
             float second = 0.2f;
             float third = 0.2f;
 
             switch (panel)
             {
                 case Panels.First:
-                    firstOffset = 0.6f;
+                    first = 0.6f;
                     second = 0.2f;
                     third = 0.2f;
                     break;
                 case Panels.Second:
-                    firstOffset = 0.2f;
+                    first = 0.2f;
                     second = 0.6f;
                     third = 0.2f;
                     break;
                 case Panels.Third:
-                    firstOffset = 0.2f;
+                    first = 0.2f;
                     second = 0.2f;
                     third = 0.6f;
                     break;
@@ -611,7 +611,7 @@ namespace UsbApp
             CurrentPanel = panel;
             // With the 864-pixel width set in the constructor, 0.6 × 864 = 518 and 0.2 × 864 = 172
             // after truncation, so the panes sum to 862.
-            panel1.Size = new System.Drawing.Size((int)(((float)Size.Width) * (firstOffset)), panel1.Size.Height);
+            panel1.Size = new System.Drawing.Size((int)(((float)Size.Width) * (first)), panel1.Size.Height);
             panel2.Location = new Point(panel1.Location.X + panel1.Size.Width, panel1.Location.Y);
             panel2.Size = new Size((int)(((float)Size.Width) * (second)), panel1.Size.Height);
             panel3.Location = new Point(panel2.Location.X + panel2.Size.Width, panel1.Location.Y);
