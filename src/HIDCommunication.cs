@@ -27,7 +27,7 @@ namespace UsbApp
         /// <summary>
         /// One padded line in bytes: 2 address bytes plus 32 data bytes, i.e. 68 hex characters.
         /// </summary>
-        static readonly int    ByteSize                       = 34;
+        static readonly int    LineSize                       = 34;
         /// <summary>
         /// Used both as the ack length compared in ExtractCommand and, less one, as the count of
         /// address bytes skipped before checksumming. Changing it moves both.
@@ -141,7 +141,7 @@ namespace UsbApp
             int threshold = int.Parse("DE00", System.Globalization.NumberStyles.AllowHexSpecifier);
             Boolean DE00Present = false;
             string padded = "DE00CC285F";
-            padded = padded.PadRight(ByteSize * 2, 'F');
+            padded = padded.PadRight(LineSize * 2, 'F');
             // Ten hex characters padded with 'F' to 68, giving a full 34-byte line keyed DE00,
             // shaped like any padded record.
             byte[] DE00Line = UsbLibrary.HexEncoding.GetBytes(padded, out BytesToProcess, Format.ContinuousHex); 
@@ -160,11 +160,11 @@ namespace UsbApp
                             if (IsValidAddress(line))
                             {
                                 //Pad incomplete lines
-                                if (line.Length < ByteSize * 2)
+                                if (line.Length < LineSize * 2)
                                 {
                                     // Example: 16 data bytes give 4 + 32 = 36 characters, padded
                                     // with 32 'F's to 68, so the added bytes read as 0xFF.
-                                    line = line.PadRight(ByteSize * 2, 'F');
+                                    line = line.PadRight(LineSize * 2, 'F');
                                 }
 
                                 //Convert to bytes
@@ -191,7 +191,7 @@ namespace UsbApp
                                 // Lines of up to 35 bytes are kept whole. Longer lines are logged
                                 // and cut to their first 35 bytes (address plus 33 data bytes).
                                 // Any repeated address makes Add throw.
-                                if (LineInBytes.Length <= ByteSize + 1)
+                                if (LineInBytes.Length <= LineSize + 1)
                                 {                                
                                     //Add to dictionary
                                     ret.Add(key, LineInBytes);
@@ -201,8 +201,8 @@ namespace UsbApp
                                     //Line too long. Not supported
                                     AddToConsoleBox("FAILED(size:" + LineInBytes.Length + ", address: 0x" + line.Substring(0, 4) + ")");
 
-                                    byte[] newLineInBytes = new byte[ByteSize + 1];
-                                    Buffer.BlockCopy(LineInBytes, 0, newLineInBytes, 0, ByteSize + 1);
+                                    byte[] newLineInBytes = new byte[LineSize + 1];
+                                    Buffer.BlockCopy(LineInBytes, 0, newLineInBytes, 0, LineSize + 1);
                                     ret.Add(key, newLineInBytes);
                                 }
                             }
@@ -481,7 +481,7 @@ namespace UsbApp
             catch(Exception) {}
         }
 
-        private void EnableConnectionTimer(bool Active)
+        private void SetConnecting(bool Active)
         {
             //While connecting..
             Singleton.Connecting = Active;
@@ -781,7 +781,7 @@ namespace UsbApp
             }
             else
             { 
-                EnableConnectionTimer(false);
+                SetConnecting(false);
                 // The status text changes only if SendData reports the handshake packet as sent.
                 if (SendHandShake()) {
                     SetStatus("Waiting for device to enter bootloader mode...", true);
@@ -800,7 +800,7 @@ namespace UsbApp
                 }
                 else
                 {
-                    EnableConnectionTimer(true);
+                    SetConnecting(true);
                     SetStatus("Device was removed", false);
                     DeviceFound = false;
                 }
