@@ -497,13 +497,13 @@ namespace UsbApp
             }
 
             // Check Write Ack Command
-            byte[] ExtractCommand = new byte[CommandSize];
+            byte[] Command = new byte[CommandSize];
             // Byte 0 of the reply is skipped, and bytes 1 to 3 must equal WriteCommandAck. A reply
             // shorter than four bytes makes BlockCopy throw, and usb_OnDataRecieved swallows that.
-            Buffer.BlockCopy(stream, 1, ExtractCommand, 0, CommandSize);
+            Buffer.BlockCopy(stream, 1, Command, 0, CommandSize);
             for (int i = 0; i < CommandSize; i++)
             {
-                if (ExtractCommand[i] != WriteCommandAck[i])
+                if (Command[i] != WriteCommandAck[i])
                 {
                     return HIDCommand.Error;
                 }
