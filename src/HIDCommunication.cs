@@ -84,8 +84,8 @@ namespace UsbApp
             // Format: 1960 / DFFF
             int BytesToProcess;     
             // The bounds are read high byte first, as each record address is in IsValidAddress.
-            LowEndBytes = UsbLibrary.HexEncoding.GetBytes("1960", out BytesToProcess);
-            HighEndBytes = UsbLibrary.HexEncoding.GetBytes("DFFF", out BytesToProcess);
+            LowEndBytes = HexEncoding.GetBytes("1960", out BytesToProcess);
+            HighEndBytes = HexEncoding.GetBytes("DFFF", out BytesToProcess);
             LowEnd = LowEndBytes[0] << 8 | LowEndBytes[1];
             HighEnd = HighEndBytes[0] << 8 | HighEndBytes[1];
 
@@ -96,7 +96,7 @@ namespace UsbApp
 
             HexFilePathBox.Text = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + DefaultName;
 
-            this.Size = new System.Drawing.Size(864,310);
+            this.Size = new Size(864,310);
 
             panel1.BackColor = PanelColor;
             // Channels are scaled and truncated: a channel of 240 becomes 236 here and 232 for
@@ -138,13 +138,13 @@ namespace UsbApp
             String line;
             int BytesToProcess;
             var ret = new Dictionary<String, byte[]>();
-            int threshold = int.Parse("DE00", System.Globalization.NumberStyles.AllowHexSpecifier);
+            int threshold = int.Parse("DE00", NumberStyles.AllowHexSpecifier);
             Boolean DE00Present = false;
             string padded = "DE00CC285F";
             padded = padded.PadRight(LineSize * 2, 'F');
             // Ten hex characters padded with 'F' to 68, giving a full 34-byte line keyed DE00,
             // shaped like any padded record.
-            byte[] DE00Line = UsbLibrary.HexEncoding.GetBytes(padded, out BytesToProcess, Format.ContinuousHex); 
+            byte[] DE00Line = HexEncoding.GetBytes(padded, out BytesToProcess, Format.ContinuousHex); 
 
             try
             {
@@ -168,11 +168,11 @@ namespace UsbApp
                                 }
 
                                 //Convert to bytes
-                                byte[] LineInBytes = UsbLibrary.HexEncoding.GetBytes(line, out BytesToProcess, Format.ContinuousHex); 
+                                byte[] LineInBytes = HexEncoding.GetBytes(line, out BytesToProcess, Format.ContinuousHex); 
                                 // Keys keep the file's letter case, so only an upper-case "DE00"
                                 // record matches the check below.
                                 var key = line.Substring(0, 4);
-                                var addr = int.Parse(key, System.Globalization.NumberStyles.AllowHexSpecifier);
+                                var addr = int.Parse(key, NumberStyles.AllowHexSpecifier);
                                 // A line above 0xDE00, when no DE00 record has been seen yet, gets
                                 // the built-in DE00 line inserted ahead of it. A file whose
                                 // addresses all stay at or below 0xDE00 gets none.
@@ -263,7 +263,7 @@ namespace UsbApp
             // Format: 1960 / DFFF
             string Addr = line.Substring(0, 4);
             int BytesToProcess;
-            byte[] AddrBytes = UsbLibrary.HexEncoding.GetBytes(Addr, out BytesToProcess);
+            byte[] AddrBytes = HexEncoding.GetBytes(Addr, out BytesToProcess);
             int Address = AddrBytes[0] << 8 | AddrBytes[1];
 
             if (LowEnd <= Address && Address <= HighEnd)
@@ -287,7 +287,7 @@ namespace UsbApp
             }
             else
             {                
-                System.IO.FileInfo file = new System.IO.FileInfo(HexFilePathBox.Text);
+                FileInfo file = new FileInfo(HexFilePathBox.Text);
                 if (file.Exists)
                 {
                     return true;
@@ -334,7 +334,7 @@ namespace UsbApp
                 }
                 // Called from a device handshake reply, which can arrive on any pane, so the file
                 // is checked here as well as in Step 1.
-                System.IO.FileInfo file = new System.IO.FileInfo(HexFilePathBox.Text);
+                FileInfo file = new FileInfo(HexFilePathBox.Text);
                 if (file.Exists)
                 {           
                     this.WriteWorker.RunWorkerAsync(HexFilePathBox.Text);                    
@@ -611,11 +611,11 @@ namespace UsbApp
             CurrentPanel = panel;
             // With the 864-pixel width set in the constructor, 0.6 × 864 = 518 and 0.2 × 864 = 172
             // after truncation, so the panes sum to 862.
-            panel1.Size = new System.Drawing.Size((int)(((float)Size.Width) * (first)), panel1.Size.Height);
+            panel1.Size = new Size((int)(Size.Width * first), panel1.Size.Height);
             panel2.Location = new Point(panel1.Location.X + panel1.Size.Width, panel1.Location.Y);
-            panel2.Size = new Size((int)(((float)Size.Width) * (second)), panel1.Size.Height);
+            panel2.Size = new Size((int)(Size.Width * second), panel1.Size.Height);
             panel3.Location = new Point(panel2.Location.X + panel2.Size.Width, panel1.Location.Y);
-            panel3.Size = new Size((int)(((float)Size.Width) * (third)), panel1.Size.Height);
+            panel3.Size = new Size((int)(Size.Width * third), panel1.Size.Height);
 
             HideContents(panel);
         }
@@ -701,7 +701,7 @@ namespace UsbApp
 
             if (!CheckFileExists())
             {
-                ToolTip val = new System.Windows.Forms.ToolTip(this.components);
+                ToolTip val = new ToolTip(this.components);
                 val.UseAnimation = val.UseFading = true;
                 val.Show("Failed to locate file.", HexFilePathBox, 3000);
                 return;
