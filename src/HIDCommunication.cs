@@ -8,7 +8,6 @@ using UsbLibrary;
 using System.Threading;
 using System.Collections.Generic;
 using System.Drawing;
-#pragma warning disable 162
 
 namespace UsbApp
 {
@@ -306,7 +305,7 @@ namespace UsbApp
             {
                 openHexFile.DefaultExt = DefaultExtension;
                 openHexFile.FileName = DefaultName;
-                openHexFile.Filter = "Firmware files (*." + "s19)|*.s19";
+                openHexFile.Filter = "Firmware files (*." + DefaultExtension + ")|*." + DefaultExtension;
                 if (openHexFile.ShowDialog() == DialogResult.OK)
                 {
                     HexFilePathBox.Text = openHexFile.FileName;
@@ -886,7 +885,7 @@ namespace UsbApp
         private void Finish_Click(object sender, EventArgs e)
         {          
             if (MultiLabCheckBox.Checked) {
-                Process.Start(Path.GetDirectoryName(Application.ExecutablePath)+"\\MultiLab"+".exe");
+                Process.Start(Path.GetDirectoryName(Application.ExecutablePath)+"\\MultiLab.exe");
             }
             this.Close();
         }
